@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Data;
+using MdImportDB.DAL;
+using Galrarix.Data;
+
+namespace MdImportDB.BLL
+{
+    /// <summary>
+    /// Static wrappers around PkgInfoProCompressDAL. Each one forwards to the dal it is given or
+    /// creates.
+    /// </summary>
+    public class ImportCompress
+    {
+        #region BLL逻辑
+        /// <summary>
+        /// 取得所有的记录
+        /// </summary>
+        /// <returns></returns>
+        public static DataTable GetAllIndustrys(string strConKey)
+        {
+            // Returns an empty table instead of null when nothing comes back, so callers can
+            // always read Rows.
+            DataTable Data = new DataTable();
+            MdImportDB.DAL.PkgInfoProCompressDAL dal = new PkgInfoProCompressDAL();
+            // An empty key leaves the dal's default connection in place.
+            if (strConKey != "")
+                dal.ConnectionKeyExt = strConKey;
+            DataSet ds = dal.GetList((string)null, new SearchParameter[0]);
+            if (ds == null)
+                return Data;
+            if (ds.Tables.Count <= 0)
+                return Data;
+
+            return ds.Tables[0];
+        }
+
+        public static bool IsExist(int id, MdImportDB.DAL.PkgInfoProCompressDAL dal)
+        {
+            return dal.IsExist(id);
+        }
+
+        public static void Update(DataRow dr, List<MyColumnInfo> lstColumns, MdImportDB.DAL.PkgInfoProCompressDAL dal)
+        {
+            dal.Update(dr, lstColumns);
+        }
+
+        /// <summary>
+        /// This takes a ProdYBDAL, not a PkgInfoProCompressDAL, so rows go wherever that dal
+        /// writes.
+        /// </summary>
+        public static void InsertNewData(DataRow dr, List<MyColumnInfo> lstColumns, ProdYBDAL dal)
+        {
+           dal.InsertNew(dr, lstColumns);
+        }
+        #endregion
+    }
+}
