@@ -1,4 +1,4 @@
-using Md.Data.SQLite;
+using Galrarix.Data.SQLite;
 using System;
 using System.Data.SQLite;
 using System.Linq;

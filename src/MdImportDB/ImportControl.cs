@@ -1,5 +1,4 @@
 using ICSharpCode.SharpZipLib.Zip;
-using SysDAO;
 using System.Data.SQLite;
 using MdImportDB.DAL;
 using MdImportDB.BLL;

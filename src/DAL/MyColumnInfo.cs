@@ -1,0 +1,10 @@
+namespace MdImportDB.DAL
+{
+    /// <summary>
+    /// One column of a table, as the database reports it.
+    /// </summary>
+    public class MyColumnInfo
+    {
+        public string ColumnName { get; set; }
+    }
+}
