@@ -1,0 +1,124 @@
+using System.Collections.Generic;
+using MdImportDB.BLL;
+using Xunit;
+
+namespace MdImportDB.Tests
+{
+    public class ImportTests
+    {
+        const string Products = "insert into PKG_INFO(ProdID,CompID,CID,CPath,ProdName,RandID,Version) with recursive n(i) as (select 1 union all select i+1 from n where i<@p0) select printf('P%011d',i),1,1,'01',printf('name%d',i),i,3 from n";
+
+        [Fact]
+        public void ImportCoInfoCopiesOneCompanyAndUpdatesItOnTheSecondRun()
+        {
+            string source = Db.Create(), target = Db.Create(), first = Db.Create();
+            Db.Scalar(source, "insert into CO_INFO(Id,CompName) values(1,'one'),(2,'two')");
+            ImportCoInfo import = new ImportCoInfo { ConnectKey = source };
+
+            import.ImportCoInfoData(2, target);
+            Db.Scalar(source, "update CO_INFO set CompName='renamed' where Id=2");
+            import.ImportCoInfoData(2, target);
+            import.ImportCoInfoData(0, first);
+
+            Assert.Equal(1L, Db.Count(target, "CO_INFO"));
+            Assert.Equal(1L, Db.Count(target, "CO_INFO", "Id=2 and CompName='renamed' and DataSourceType=1"));
+            Assert.Equal(1L, Db.Count(first, "CO_INFO", "Id=1 and CompName='one' and DataSourceType=1"));
+        }
+
+        [Fact]
+        public void ImportPkgClsTakesHasChildAndAddsToTheCountOfAPresentCategory()
+        {
+            string source = Db.Create(), target = Db.Create();
+            Db.Scalar(source, "alter table PKG_CLASS rename column HaveChild to HasChild");
+            Db.Scalar(source, "insert into PKG_CLASS(Id,CPath,CName,HasChild,ProdCount) values(5,'01','box','1',12)");
+            Db.Scalar(source, Products, 3);
+            ImportPkgClass import = new ImportPkgClass { ConnectKey = source };
+
+            import.ImportPkgCls(1, ProductBLL.GetProductListByCompId(1, source), target);
+            Assert.Equal(1L, Db.Count(target, "PKG_CLASS", "Id=5 and HaveChild='1' and ProdCount=12"));
+
+            // PkgClassBLL.Update adds the source count, less the products in sub-categories, to the source count.
+            import.ImportPkgCls(1, ProductBLL.GetProductListByCompId(1, source), target);
+            Assert.Equal(1L, Db.Count(target, "PKG_CLASS", "Id=5 and ProdCount=24"));
+        }
+
+        [Fact]
+        public void ImportPkgClassExtInsertsNewIdsAndUpdatesPresentOnes()
+        {
+            string source = Db.Create(), target = Db.Create();
+            Db.Scalar(source, "insert into PKG_CLASS_EXT(Id,PID,SName) values(1,0,'new'),(2,0,'two')");
+            Db.Scalar(target, "insert into PKG_CLASS_EXT(Id,PID,SName) values(1,0,'old')");
+
+            new ImportComm { ConnectKey = source }.ImportPkgClassExt(target);
+
+            Assert.Equal(2L, Db.Count(target, "PKG_CLASS_EXT"));
+            Assert.Equal(1L, Db.Count(target, "PKG_CLASS_EXT", "Id=1 and SName='new'"));
+        }
+
+        [Fact]
+        public void ImportPkgInfoReplacesEveryProductPageByPage()
+        {
+            string source = Db.Create(), target = Db.Create();
+            Db.Scalar(source, Products, 2500);
+            Db.Scalar(target, "insert into PKG_INFO(ProdID,ProdName) values('P00000000001','stale'),('P00000000001','stale')");
+            List<int> reported = new List<int>();
+            ImportComm import = new ImportComm { ConnectKey = source };
+
+            import.ImportPkgInfo(1, target, 7, (message, count) => reported.Add(count), 0, 100);
+            import.ImportPkgInfo(1, target, 7, null, 0, 100);
+
+            Assert.Equal(2500L, Db.Count(target, "PKG_INFO"));
+            Assert.Equal(2500L, Db.Count(target, "PKG_INFO", "DataSourceType=1 and Version=7"));
+            Assert.Equal(2500L, (long)Db.Scalar(target, "select count(distinct ProdID) from PKG_INFO"));
+            Assert.Equal(0L, Db.Count(target, "PKG_INFO", "ProdName='stale'"));
+            Assert.Equal(new[] { 1 }, reported);
+        }
+
+        [Fact]
+        public void ImportPkgInfoCopiesTheColumnsBothTablesHave()
+        {
+            string source = Db.Create(), target = Db.Create();
+            Db.Scalar(source, "alter table PKG_INFO drop column Version");
+            Db.Scalar(source, "alter table PKG_INFO add column Extra text");
+            Db.Scalar(source, "insert into PKG_INFO(ProdID,ProdName,Extra) values('P1','one','x')");
+            Db.Scalar(target, "alter table PKG_INFO drop column HasWX");
+
+            new ImportComm { ConnectKey = source }.ImportPkgInfo(1, target, -1, null, 0, 100);
+
+            Assert.Equal(1L, Db.Count(target, "PKG_INFO", "ProdID='P1' and ProdName='one' and Version=0"));
+        }
+
+        [Fact]
+        public void DetailImportsCopyTheirRowsOnceAndDefaultIsPublic()
+        {
+            string source = Db.Create(), target = Db.Create();
+            string[] tables = { "PKG_INFO_PRO", "PKG_INFO_SKU", "PKG_INFO_SPEC", "PKG_INFO_CONSTRAINT", "PKG_PRO_EXPLAIN", "PKG_INFO_PICTURE", "pkg_info_yb", "pkg_info_pro_compress" };
+            Db.Scalar(source, "insert into PKG_INFO_PRO(ID,ProdID,ProName,ispublic) values(1,'P1','a',''),(2,'P1','b','0')");
+            Db.Scalar(source, "insert into PKG_INFO_SKU(SkuID,ProdID,CreateDate) values('S1','P1','2024-01-01'),('S2','P1','2024-01-02')");
+            Db.Scalar(source, "insert into PKG_INFO_SPEC(ID,ProdID,SkuID,CreateUser,CreateDate) values(1,'P1','S1',1,'2024-01-01'),(2,'P2','S1',1,'2024-01-01')");
+            Db.Scalar(source, "insert into PKG_INFO_CONSTRAINT(ID,ProdID,SkuID,CreateUser,CreateDate) values(1,'P1','S1',1,'2024-01-01'),(2,'P2','S1',1,'2024-01-01')");
+            Db.Scalar(source, "insert into PKG_PRO_EXPLAIN values(1,'P1','1','a','a',1,1,'0','0'),(2,'P2','1','b','b',1,1,'0','0')");
+            Db.Scalar(source, "insert into PKG_INFO_PICTURE(Id,ProdID,PicName) values(1,'P1','a'),(2,'P2','b')");
+            Db.Scalar(source, "insert into pkg_info_yb(ID,ProdID,YbName) values(1,'P1','a'),(2,'P2','b')");
+            Db.Scalar(source, "insert into pkg_info_pro_compress(ID,ProdID,ProName) values(1,'P1','a'),(2,'P2','b')");
+            ImportComm import = new ImportComm { ConnectKey = source };
+
+            for (int run = 0; run < 2; run++)
+            {
+                import.ImportProductPro(target, null, 0, 100);
+                import.ImportProductStu(target, null, 0, 100);
+                import.ImportPkgInfoSpec(target, null, 0, 100);
+                import.ImportPkgInfoConstraint(target, null, 0, 100);
+                import.ImportPkgProExplain(target, null, 0, 100);
+                import.ImportPkgInfoPicture(target, null, 0, 100);
+                import.ImportPkgInfoYBPicture(target, null, 0, 100);
+                import.ImportPkgCompress(target, null, 0, 100);
+            }
+
+            foreach (string table in tables)
+                Assert.Equal(2L, Db.Count(target, table));
+            Assert.Equal(1L, Db.Count(target, "PKG_INFO_PRO", "ID=1 and ispublic='1'"));
+            Assert.Equal(1L, Db.Count(target, "PKG_INFO_PRO", "ID=2 and ispublic='0'"));
+        }
+    }
+}
