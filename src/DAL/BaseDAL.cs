@@ -182,30 +182,35 @@ namespace MdImportDB.DAL
         }
 
         /// <summary>
-        /// A where clause of the conditions, their values appended to values. Or-ed conditions on
-        /// one column become one "in" list, so that thousands of them stay within SQLite's
-        /// expression depth.
+        /// A where clause of the conditions, their values appended to values. As in SQL, and-ed
+        /// conditions bind first and the groups are or-ed; lone conditions on one column become
+        /// one "in" list, so that thousands of them stay within SQLite's expression depth.
         /// </summary>
         protected static string Where(IEnumerable<SearchParameter> sps, List<object> values)
         {
-            List<KeyValuePair<SearchParameter, List<object>>> terms = new List<KeyValuePair<SearchParameter, List<object>>>();
+            List<List<SearchParameter>> groups = new List<List<SearchParameter>>();
             foreach (SearchParameter sp in sps ?? new SearchParameter[0])
             {
-                if (terms.Count > 0 && sp.Logic == LogicChar.Or && string.Equals(terms[terms.Count - 1].Key.Name, sp.Name, StringComparison.OrdinalIgnoreCase))
-                    terms[terms.Count - 1].Value.Add(sp.Value);
-                else
-                    terms.Add(new KeyValuePair<SearchParameter, List<object>>(sp, new List<object> { sp.Value }));
+                if (groups.Count == 0 || sp.Logic == LogicChar.Or)
+                    groups.Add(new List<SearchParameter>());
+                groups[groups.Count - 1].Add(sp);
             }
-            string where = "";
-            for (int i = 0; i < terms.Count; i++)
+            List<string> parts = groups.Where(g => g.Count > 1)
+                .Select(g => "(" + string.Join(" and ", g.Select(sp => Condition(sp.Name, new[] { sp.Value }, values))) + ")").ToList();
+            parts.AddRange(groups.Where(g => g.Count == 1).GroupBy(g => g[0].Name, StringComparer.OrdinalIgnoreCase)
+                .Select(c => Condition(c.Key, c.Select(g => g[0].Value), values)));
+            return parts.Count == 0 ? "" : " where " + string.Join(" or ", parts);
+        }
+
+        private static string Condition(string name, IEnumerable<object> conditionValues, List<object> values)
+        {
+            List<string> names = new List<string>();
+            foreach (object value in conditionValues)
             {
-                if (i > 0)
-                    where += terms[i].Key.Logic == LogicChar.Or ? " or " : " and ";
-                List<string> names = terms[i].Value.Select((v, j) => "@p" + (values.Count + j)).ToList();
-                values.AddRange(terms[i].Value);
-                where += "[" + terms[i].Key.Name + "]" + (names.Count == 1 ? "=" + names[0] : " in(" + string.Join(",", names) + ")");
+                names.Add("@p" + values.Count);
+                values.Add(value);
             }
-            return where.Length == 0 ? "" : " where " + where;
+            return "[" + name + "]" + (names.Count == 1 ? "=" + names[0] : " in(" + string.Join(",", names) + ")");
         }
 
         private static IEnumerable<string> Held(DataRow row, List<MyColumnInfo> columns)
