@@ -136,9 +136,13 @@ namespace MdImportDB.DAL
         public int Update(DataRow row, List<MyColumnInfo> columns)
         {
             List<string> names = Held(row, columns).Where(n => !keyColumns.Contains(n, StringComparer.OrdinalIgnoreCase)).ToList();
-            List<object> values = names.Select(n => row[n]).ToList();
+            return Update(names, names.Select(n => row[n]).ToList(), keyColumns.Select(k => new SearchParameter(k, row[k])));
+        }
+
+        protected int Update(List<string> names, List<object> values, IEnumerable<SearchParameter> keys)
+        {
             string sets = string.Join(",", names.Select((n, i) => "[" + n + "]=@p" + i));
-            string where = Where(keyColumns.Select(k => new SearchParameter(k, row[k])), values);
+            string where = Where(keys, values);
             return Execute(string.Format("update [{0}] set {1}{2}", TableName, sets, where), values);
         }
 

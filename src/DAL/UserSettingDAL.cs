@@ -20,10 +20,8 @@ namespace MdImportDB.DAL
         public int Update(Col[] cols)
         {
             List<Col> sets = cols.Where(c => !c.IsKey).ToList();
-            List<object> values = sets.Select(c => c.Value).ToList();
-            string where = Where(cols.Where(c => c.IsKey).Select(c => new SearchParameter(c.Name, c.Value)), values);
-            string sql = string.Format("update [{0}] set {1}{2}", TableName, string.Join(",", sets.Select((c, i) => "[" + c.Name + "]=@p" + i)), where);
-            return Execute(sql, values);
+            return Update(sets.Select(c => c.Name).ToList(), sets.Select(c => c.Value).ToList(),
+                cols.Where(c => c.IsKey).Select(c => new SearchParameter(c.Name, c.Value)));
         }
 
         public int Add(Col[] cols)
