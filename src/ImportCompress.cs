@@ -46,11 +46,7 @@ namespace MdImportDB.BLL
             dal.Update(dr, lstColumns);
         }
 
-        /// <summary>
-        /// This takes a ProdYBDAL, not a PkgInfoProCompressDAL, so rows go wherever that dal
-        /// writes.
-        /// </summary>
-        public static void InsertNewData(DataRow dr, List<MyColumnInfo> lstColumns, ProdYBDAL dal)
+        public static void InsertNewData(DataRow dr, List<MyColumnInfo> lstColumns, MdImportDB.DAL.PkgInfoProCompressDAL dal)
         {
            dal.InsertNew(dr, lstColumns);
         }

@@ -97,8 +97,7 @@ namespace MdImportDB.BLL
         }
 
         /// <summary>
-        /// Counts rows of dt whose CPath satisfies every condition below; each condition must hold
-        /// at once.
+        /// Counts rows of dt whose CPath lies below strCPath (strCPath followed by "_") or equals it.
         /// </summary>
         private int GetChildrenCount(string strCPath, DataTable dt)
         {
@@ -106,7 +105,7 @@ namespace MdImportDB.BLL
                     where r.Field<string>("CPath").Length > strCPath.Length
                     && r.Field<string>("CPath").Substring(0, strCPath.Length) == strCPath 
                     &&r.Field<string>("CPath").Substring(strCPath.Length,1)=="_" 
-                    && r.Field<string>("CPath")==strCPath//这个条件一定要加上，因为有可能人工指定的分类，不受我们分类路径的限制
+                    || r.Field<string>("CPath")==strCPath//这个条件一定要加上，因为有可能人工指定的分类，不受我们分类路径的限制
 
                     select r;
             return q.AsEnumerable().Count();

@@ -9,7 +9,7 @@ using Galrarix.Data;
 namespace MdImportDB.BLL
 {
     /// <summary>
-    /// Static helpers over ProdYBDAL; Update also normalises ProdCount.
+    /// Static helpers over ProdYBDAL.
     /// </summary>
     public class ProdYBBLL
     {
@@ -111,11 +111,6 @@ namespace MdImportDB.BLL
         /// <param name="dal"></param>
         public static void Update(DataRow dr, ProdYBDAL dal)
         {
-            // Round-trips ProdCount through int.Parse, so the column ends up holding an integer; a
-            // null, empty or non-numeric value throws before anything is written.
-            int nProdCount = int.Parse(dr["ProdCount"].ToString());
-           
-            dr["ProdCount"] = nProdCount;
 
 
             // Columns come from the target table, as in the other BLLs.

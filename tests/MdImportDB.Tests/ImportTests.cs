@@ -26,20 +26,22 @@ namespace MdImportDB.Tests
         }
 
         [Fact]
-        public void ImportPkgClsTakesHasChildAndAddsToTheCountOfAPresentCategory()
+        public void ImportPkgClsTakesHasChildAndKeepsTheSourceCountOnReImport()
         {
             string source = Db.Create(), target = Db.Create();
             Db.Scalar(source, "alter table PKG_CLASS rename column HaveChild to HasChild");
-            Db.Scalar(source, "insert into PKG_CLASS(Id,CPath,CName,HasChild,ProdCount) values(5,'01','box','1',12)");
+            Db.Scalar(source, "insert into PKG_CLASS(Id,CPath,CName,HasChild,ProdCount) values(5,'01','box','1',3),(6,'01_02','lid','0',2)");
             Db.Scalar(source, Products, 3);
+            Db.Scalar(source, "update PKG_INFO set CPath='01_02' where RandID<3");
             ImportPkgClass import = new ImportPkgClass { ConnectKey = source };
 
-            import.ImportPkgCls(1, ProductBLL.GetProductListByCompId(1, source), target);
-            Assert.Equal(1L, Db.Count(target, "PKG_CLASS", "Id=5 and HaveChild='1' and ProdCount=12"));
-
-            // PkgClassBLL.Update adds the source count, less the products in sub-categories, to the source count.
-            import.ImportPkgCls(1, ProductBLL.GetProductListByCompId(1, source), target);
-            Assert.Equal(1L, Db.Count(target, "PKG_CLASS", "Id=5 and ProdCount=24"));
+            // The second run finds both categories present: each adds its count less its own and its sub-categories' products.
+            for (int run = 0; run < 2; run++)
+            {
+                import.ImportPkgCls(1, ProductBLL.GetProductListByCompId(1, source), target);
+                Assert.Equal(1L, Db.Count(target, "PKG_CLASS", "Id=5 and HaveChild='1' and ProdCount=3"));
+                Assert.Equal(1L, Db.Count(target, "PKG_CLASS", "Id=6 and ProdCount=2"));
+            }
         }
 
         [Fact]

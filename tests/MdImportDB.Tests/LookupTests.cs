@@ -87,6 +87,12 @@ namespace MdImportDB.Tests
             ProductPictureBLL.Delete(2, pictureDal);
             Assert.False(ProductPictureBLL.IsExist(2, pictureDal));
             Assert.True(ProductPictureBLL.IsExist(1, pictureDal));
+
+            Db.Scalar(con, "insert into pkg_info_yb(ID,ProdID,YbName) values(1,'P1','a')");
+            row = ProdYBBLL.GetAllIndustrys(con).Rows[0];
+            row["YbName"] = "changed";
+            ProdYBBLL.Update(row, new ProdYBDAL { ConnectionKeyExt = con });
+            Assert.Equal(new[] { "changed" }, Ids(ProdYBBLL.GetAllIndustrys(con), "YbName"));
         }
 
         [Fact]
@@ -138,9 +144,9 @@ namespace MdImportDB.Tests
             ImportCompress.Update(row, dal.GetCurrentTableColumns(), dal);
             Assert.Equal(1L, Db.Count(con, "pkg_info_pro_compress", "ID=1 and ProName='changed'"));
 
-            ProdYBDAL ybDal = new ProdYBDAL { ConnectionKeyExt = con };
-            ImportCompress.InsertNewData(row, ybDal.GetCurrentTableColumns(), ybDal);
-            Assert.Equal(1L, Db.Count(con, "pkg_info_yb", "ID=1 and ProdID='P1'"));
+            row["ID"] = 2;
+            ImportCompress.InsertNewData(row, dal.GetCurrentTableColumns(), dal);
+            Assert.Equal(1L, Db.Count(con, "pkg_info_pro_compress", "ID=2 and ProdID='P1' and ProName='changed'"));
         }
 
         [Fact]
