@@ -66,9 +66,9 @@ namespace MdImportDB.BLL
         public void ImportPkgInfo(int compId, string strTarget, int version,
             ImportProecessEventHandle process, int processCount, int percent)
         {
-            // Copies products page by page. Each page deletes every target row whose ProdID
-            // appears on that page, then inserts the page's rows. A product therefore ends up with
-            // exactly the rows the source holds for it, as long as all its rows fall on one page.
+            // Copies products page by page. Each page deletes the target rows of every ProdID that
+            // comes up for the first time in this run, then inserts the page's rows. A product
+            // therefore ends up with exactly the rows the source holds for it.
             ProductDAL dal = new ProductDAL();
             dal.ConnectionKeyExt = strTarget;
             string columns = dal.GetSelectedColumns(ConnectKey);
@@ -102,6 +102,7 @@ namespace MdImportDB.BLL
                 processIndex = 1;
             }
 
+            HashSet<string> deletedProdIDs = new HashSet<string>();
             for (int i = 0; i < iPageCount; i++)
             {
                 //dt分批读数据
@@ -111,8 +112,9 @@ namespace MdImportDB.BLL
                 if (dtSource.Rows.Count <= 0)
                     return;//没有数据则退出
 
-                // The distinct ProdIDs of this page become the keys for the delete. A null ProdID
-                // forms its own group, and an Equal test against null may match no rows.
+                // The distinct ProdIDs of this page that no earlier page deleted become the keys for
+                // the delete. A null ProdID forms its own group, and an Equal test against null may
+                // match no rows.
                 var group = from item in dtSource.AsEnumerable()
                             group item by new { ProdID = item.Field<string>("ProdID") } into m
                             select new
@@ -126,13 +128,16 @@ namespace MdImportDB.BLL
                     List<SearchParameter> lstParameter = new List<SearchParameter>();
                     group.ToList().ForEach(q =>
                     {
+                        if (!deletedProdIDs.Add(q.ProdID))
+                            return;
                         SearchParameter sp = new SearchParameter("ProdID", q.ProdID, OperateChar.Equal, LogicChar.Or);
                         lstParameter.Add(sp);
                     });
                     // The delete runs outside the command begun below, so it is not undone by the
                     // rollback. If the inserts fail, this page's products are left deleted in the
                     // target.
-                    dal.Delete(lstParameter.ToArray());
+                    if (lstParameter.Count > 0)
+                        dal.Delete(lstParameter.ToArray());
                 }
                 #endregion
 
@@ -231,6 +236,7 @@ namespace MdImportDB.BLL
             {
                 processIndex = 1;
             }
+            HashSet<string> deletedProdIDs = new HashSet<string>();
             for (int i = 0; i < iPageCount; i++)
             {
                 //dt分批读数据
@@ -259,12 +265,15 @@ namespace MdImportDB.BLL
                     List<SearchParameter> lstParameter = new List<SearchParameter>();
                     group.ToList().ForEach(q =>
                     {
+                        if (!deletedProdIDs.Add(q.ProdID))
+                            return;
                         SearchParameter sp = new SearchParameter("ProdID", q.ProdID, OperateChar.Equal, LogicChar.Or);
                         lstParameter.Add(sp);
                     });
                     // The delete comes before BeginCommand and sits outside the try. A failure
                     // here escapes the method and stops all later pages.
-                    dal.Delete(lstParameter.ToArray());
+                    if (lstParameter.Count > 0)
+                        dal.Delete(lstParameter.ToArray());
                 }
                 #endregion
 
@@ -349,6 +358,7 @@ namespace MdImportDB.BLL
             {
                 processIndex = 1;
             }
+            HashSet<string> deletedProdIDs = new HashSet<string>();
             for (int i = 0; i < iPageCount; i++)
             {
                 //dt分批读数据
@@ -375,10 +385,13 @@ namespace MdImportDB.BLL
                         List<SearchParameter> lstParameter = new List<SearchParameter>();
                         group.ToList().ForEach(q =>
                         {
+                            if (!deletedProdIDs.Add(q.ProdID))
+                                return;
                             SearchParameter sp = new SearchParameter("ProdID", q.ProdID, OperateChar.Equal, LogicChar.Or);
                             lstParameter.Add(sp);
                         });
-                        dal.Delete(lstParameter.ToArray());
+                        if (lstParameter.Count > 0)
+                            dal.Delete(lstParameter.ToArray());
                     }
                     #endregion
 
@@ -445,6 +458,7 @@ namespace MdImportDB.BLL
             {
                 processIndex = 1;
             }
+            HashSet<string> deletedProdIDs = new HashSet<string>();
             for (int i = 0; i < iPageCount; i++)
             {
                 //dt分批读数据
@@ -468,10 +482,13 @@ namespace MdImportDB.BLL
                         List<SearchParameter> lstParameter = new List<SearchParameter>();
                         group.ToList().ForEach(q =>
                         {
+                            if (!deletedProdIDs.Add(q.ProdID))
+                                return;
                             SearchParameter sp = new SearchParameter("ProdID", q.ProdID, OperateChar.Equal, LogicChar.Or);
                             lstParameter.Add(sp);
                         });
-                        dal.Delete(lstParameter.ToArray());
+                        if (lstParameter.Count > 0)
+                            dal.Delete(lstParameter.ToArray());
                     }
                     #endregion
 
@@ -539,6 +556,7 @@ namespace MdImportDB.BLL
             {
                 processIndex = 1;
             }
+            HashSet<string> deletedProdIDs = new HashSet<string>();
             for (int i = 0; i < iPageCount; i++)
             {
                 //dt分批读数据
@@ -562,10 +580,13 @@ namespace MdImportDB.BLL
                         List<SearchParameter> lstParameter = new List<SearchParameter>();
                         group.ToList().ForEach(q =>
                         {
+                            if (!deletedProdIDs.Add(q.ProdID))
+                                return;
                             SearchParameter sp = new SearchParameter("ProdID", q.ProdID, OperateChar.Equal, LogicChar.Or);
                             lstParameter.Add(sp);
                         });
-                        dal.Delete(lstParameter.ToArray());
+                        if (lstParameter.Count > 0)
+                            dal.Delete(lstParameter.ToArray());
                     }
                     #endregion
 
@@ -629,6 +650,7 @@ namespace MdImportDB.BLL
             {
                 processIndex = 1;
             }
+            HashSet<string> deletedProdIDs = new HashSet<string>();
             for (int i = 0; i < iPageCount; i++)
             {
                 //dt分批读数据
@@ -652,10 +674,13 @@ namespace MdImportDB.BLL
                         List<SearchParameter> lstParameter = new List<SearchParameter>();
                         group.ToList().ForEach(q =>
                         {
+                            if (!deletedProdIDs.Add(q.ProdID))
+                                return;
                             SearchParameter sp = new SearchParameter("ProdID", q.ProdID, OperateChar.Equal, LogicChar.Or);
                             lstParameter.Add(sp);
                         });
-                        dal.Delete(lstParameter.ToArray());
+                        if (lstParameter.Count > 0)
+                            dal.Delete(lstParameter.ToArray());
                     }
                     #endregion
 
@@ -718,6 +743,7 @@ namespace MdImportDB.BLL
             {
                 processIndex = 1;
             }
+            HashSet<string> deletedProdIDs = new HashSet<string>();
             for (int i = 0; i < iPageCount; i++)
             {
                 //dt分批读数据
@@ -741,10 +767,13 @@ namespace MdImportDB.BLL
                         List<SearchParameter> lstParameter = new List<SearchParameter>();
                         group.ToList().ForEach(q =>
                         {
+                            if (!deletedProdIDs.Add(q.ProdID))
+                                return;
                             SearchParameter sp = new SearchParameter("ProdID", q.ProdID, OperateChar.Equal, LogicChar.Or);
                             lstParameter.Add(sp);
                         });
-                        dal.Delete(lstParameter.ToArray());
+                        if (lstParameter.Count > 0)
+                            dal.Delete(lstParameter.ToArray());
                     }
                     #endregion
 
@@ -810,6 +839,7 @@ namespace MdImportDB.BLL
             {
                 processIndex = 1;
             }
+            HashSet<string> deletedProdIDs = new HashSet<string>();
             for (int i = 0; i < iPageCount; i++)
             {
                 //dt分批读数据
@@ -833,10 +863,13 @@ namespace MdImportDB.BLL
                         List<SearchParameter> lstParameter = new List<SearchParameter>();
                         group.ToList().ForEach(q =>
                         {
+                            if (!deletedProdIDs.Add(q.ProdID))
+                                return;
                             SearchParameter sp = new SearchParameter("ProdID", q.ProdID, OperateChar.Equal, LogicChar.Or);
                             lstParameter.Add(sp);
                         });
-                        dal.Delete(lstParameter.ToArray());
+                        if (lstParameter.Count > 0)
+                            dal.Delete(lstParameter.ToArray());
                     }
                     #endregion
 
@@ -901,6 +934,7 @@ namespace MdImportDB.BLL
             {
                 processIndex = 1;
             }
+            HashSet<string> deletedProdIDs = new HashSet<string>();
             for (int i = 0; i < iPageCount; i++)
             {
                 //dt分批读数据
@@ -925,10 +959,13 @@ namespace MdImportDB.BLL
                         List<SearchParameter> lstParameter = new List<SearchParameter>();
                         group.ToList().ForEach(q =>
                         {
+                            if (!deletedProdIDs.Add(q.ProdID))
+                                return;
                             SearchParameter sp = new SearchParameter("ProdID", q.ProdID, OperateChar.Equal, LogicChar.Or);
                             lstParameter.Add(sp);
                         });
-                        dal.Delete(lstParameter.ToArray());
+                        if (lstParameter.Count > 0)
+                            dal.Delete(lstParameter.ToArray());
                     }
                     #endregion
 

@@ -91,6 +91,22 @@ namespace MdImportDB.Tests
         }
 
         [Fact]
+        public void DetailImportKeepsTheRowsOfAProductOnTwoPages()
+        {
+            string source = Db.Create(), target = Db.Create();
+            // IDs 2000 and 2001 both belong to P1000, the first on page one, the second on page two.
+            Db.Scalar(source, "insert into PKG_INFO_PRO(ID,ProdID) with recursive n(i) as (select 1 union all select i+1 from n where i<2001) select i,printf('P%d',i/2) from n");
+            ImportComm import = new ImportComm { ConnectKey = source };
+
+            for (int run = 0; run < 2; run++)
+            {
+                import.ImportProductPro(target, null, 0, 100);
+                Assert.Equal(2001L, Db.Count(target, "PKG_INFO_PRO"));
+                Assert.Equal(2L, Db.Count(target, "PKG_INFO_PRO", "ProdID='P1000'"));
+            }
+        }
+
+        [Fact]
         public void DetailImportsCopyTheirRowsOnceAndDefaultIsPublic()
         {
             string source = Db.Create(), target = Db.Create();
