@@ -38,10 +38,10 @@ namespace MdImportDB.BLL
             // Writes go to the target database, while reads above used ConnectKey on the source.
             dal.ConnectionKeyExt = strConTarget;
 
-            if (compId == 0)
+            if (compId <= 0)
             {
-                // With zero requested, the existence check uses the id of the first source row; a
-                // negative compId is not replaced and is checked as is.
+                // With zero or below requested, the existence check uses the id of the first source
+                // row.
                 compId = int.Parse(dtData.Rows[0]["Id"].ToString());
             }
 
@@ -70,9 +70,10 @@ namespace MdImportDB.BLL
             }
             catch (Exception)
             {
-                // Any failure is rolled back and swallowed, so the caller gets no error and the
-                // target is left unchanged.
+                // Any failure is rolled back, so the target is left unchanged, and goes on to the
+                // caller.
                 dal.RollbackCommand();
+                throw;
             }
 
         }

@@ -20,8 +20,7 @@ namespace MdImportDB.BLL
         public void ImportPkgClassExt(string strTarget)
         {
             // Upserts every source row into the target by Id inside one command. Any failure rolls
-            // back the whole batch and is swallowed, so the caller cannot tell a failed import
-            // from a successful one.
+            // back the whole batch and goes on to the caller.
             MdImportDB.DAL.PkgClassExtDAL dal = new PkgClassExtDAL();
             dal.ConnectionKeyExt = strTarget;
             string columns = dal.GetSelectedColumns(ConnectKey);
@@ -55,6 +54,7 @@ namespace MdImportDB.BLL
             catch (Exception)
             {
                 dal.RollbackCommand();
+                throw;
             }
         }
 
@@ -112,35 +112,6 @@ namespace MdImportDB.BLL
                 if (dtSource.Rows.Count <= 0)
                     return;//没有数据则退出
 
-                // The distinct ProdIDs of this page that no earlier page deleted become the keys for
-                // the delete. A null ProdID forms its own group, and an Equal test against null may
-                // match no rows.
-                var group = from item in dtSource.AsEnumerable()
-                            group item by new { ProdID = item.Field<string>("ProdID") } into m
-                            select new
-                            {
-                                ProdID = m.Key.ProdID
-                            };
-                #region Linq
-                if (group.Count() > 0)
-                {
-                    //先删除数据[修改保存为先删除数据再插入]
-                    List<SearchParameter> lstParameter = new List<SearchParameter>();
-                    group.ToList().ForEach(q =>
-                    {
-                        if (!deletedProdIDs.Add(q.ProdID))
-                            return;
-                        SearchParameter sp = new SearchParameter("ProdID", q.ProdID, OperateChar.Equal, LogicChar.Or);
-                        lstParameter.Add(sp);
-                    });
-                    // The delete runs outside the command begun below, so it is not undone by the
-                    // rollback. If the inserts fail, this page's products are left deleted in the
-                    // target.
-                    if (lstParameter.Count > 0)
-                        dal.Delete(lstParameter.ToArray());
-                }
-                #endregion
-
                 // The target expects DataSourceType and Version, but the source may lack them.
                 // They are added here so InsertNewData can write them.
                 if (!dtSource.Columns.Contains("DataSourceType"))
@@ -166,6 +137,33 @@ namespace MdImportDB.BLL
                 dal.BeginCommand();
                 try
                 {
+                    // The distinct ProdIDs of this page that no earlier page deleted become the keys for
+                    // the delete. A null ProdID forms its own group, and an Equal test against null may
+                    // match no rows.
+                    var group = from item in dtSource.AsEnumerable()
+                                group item by new { ProdID = item.Field<string>("ProdID") } into m
+                                select new
+                                {
+                                    ProdID = m.Key.ProdID
+                                };
+                    #region Linq
+                    if (group.Count() > 0)
+                    {
+                        //先删除数据[修改保存为先删除数据再插入]
+                        List<SearchParameter> lstParameter = new List<SearchParameter>();
+                        group.ToList().ForEach(q =>
+                        {
+                            if (!deletedProdIDs.Add(q.ProdID))
+                                return;
+                            SearchParameter sp = new SearchParameter("ProdID", q.ProdID, OperateChar.Equal, LogicChar.Or);
+                            lstParameter.Add(sp);
+                        });
+                        // The delete runs in the page's command, so a rollback restores the rows.
+                        if (lstParameter.Count > 0)
+                            dal.Delete(lstParameter.ToArray());
+                    }
+                    #endregion
+
                     foreach (DataRow dr in dtSource.Rows)
                     {
                         // Every imported product is marked with DataSourceType 1.
@@ -175,8 +173,8 @@ namespace MdImportDB.BLL
                         // A given version overrides the source Version on every row.
                         if (version != -1)
                             dr["Version"] = version;
-                        // One failed insert rolls back all inserts of this page, and the exception
-                        // is swallowed. The products already deleted above stay gone.
+                        // One failed insert rolls back this page, its delete included, and the
+                        // exception goes on to the caller.
                         ProductBLL.InsertNewData(dr, dal);
                     }
                     dal.CommitCommand();
@@ -184,6 +182,7 @@ namespace MdImportDB.BLL
                 catch (Exception)
                 {
                     dal.RollbackCommand();
+                    throw;
                 }
 
                 // processCount is a value parameter, so the advanced count is not passed back. The
@@ -252,34 +251,33 @@ namespace MdImportDB.BLL
                 }
 
                 //分批迁移数据
-                var group = from item in dtSource.AsEnumerable()
-                            group item by new { ProdID = item.Field<string>("ProdID") } into m
-                            select new
-                            {
-                                ProdID = m.Key.ProdID
-                            };
-                #region Linq
-                if (group.Count() > 0)
-                {
-                    //先删除数据[修改保存为先删除数据再插入]
-                    List<SearchParameter> lstParameter = new List<SearchParameter>();
-                    group.ToList().ForEach(q =>
-                    {
-                        if (!deletedProdIDs.Add(q.ProdID))
-                            return;
-                        SearchParameter sp = new SearchParameter("ProdID", q.ProdID, OperateChar.Equal, LogicChar.Or);
-                        lstParameter.Add(sp);
-                    });
-                    // The delete comes before BeginCommand and sits outside the try. A failure
-                    // here escapes the method and stops all later pages.
-                    if (lstParameter.Count > 0)
-                        dal.Delete(lstParameter.ToArray());
-                }
-                #endregion
-
                 try
                 {
                     dal.BeginCommand();
+                    var group = from item in dtSource.AsEnumerable()
+                                group item by new { ProdID = item.Field<string>("ProdID") } into m
+                                select new
+                                {
+                                    ProdID = m.Key.ProdID
+                                };
+                    #region Linq
+                    if (group.Count() > 0)
+                    {
+                        //先删除数据[修改保存为先删除数据再插入]
+                        List<SearchParameter> lstParameter = new List<SearchParameter>();
+                        group.ToList().ForEach(q =>
+                        {
+                            if (!deletedProdIDs.Add(q.ProdID))
+                                return;
+                            SearchParameter sp = new SearchParameter("ProdID", q.ProdID, OperateChar.Equal, LogicChar.Or);
+                            lstParameter.Add(sp);
+                        });
+                        // The delete runs in the page's command, so a rollback restores the rows.
+                        if (lstParameter.Count > 0)
+                            dal.Delete(lstParameter.ToArray());
+                    }
+                    #endregion
+
                     //执行基础数据转换
                     //1.转换IsPublic
                     foreach (DataRow dr in dtSource.Rows)
@@ -293,16 +291,14 @@ namespace MdImportDB.BLL
                         // every insert of this page.
                         int id = int.Parse(dr["Id"].ToString());
                         string prodid = dr["ProdID"].ToString();
-                        // A failing insert only skips its own row, and the rest of the page still
-                        // commits. The skipped row is lost, because its product was already
-                        // deleted above.
+                        // A failing insert goes on to the page's catch, which rolls the page back.
                         try
                         {
                             ProductProBLL.InsertNewData(dr, dal);
                         }
                         catch (Exception)
                         {
-
+                            throw;
                         }
                     }
                     dal.CommitCommand();
@@ -310,6 +306,7 @@ namespace MdImportDB.BLL
                 catch (Exception)
                 {
                     dal.RollbackCommand();
+                    throw;
                 }
                 if (process != null)
                 {
@@ -369,9 +366,8 @@ namespace MdImportDB.BLL
                 //分批迁移数据
                 try
                 {
-                    // Here the delete sits inside the try, but it still runs before BeginCommand,
-                    // so RollbackCommand does not restore it. If the delete itself fails, a
-                    // rollback is issued with no command begun.
+                    // The delete runs in the page's command, so a rollback restores the rows.
+                    dal.BeginCommand();
                     var group = from item in dtSource.AsEnumerable()
                                 group item by new { ProdID = item.Field<string>("ProdID") } into m
                                 select new
@@ -395,7 +391,6 @@ namespace MdImportDB.BLL
                     }
                     #endregion
 
-                    dal.BeginCommand();
                     foreach (DataRow dr in dtSource.Rows)
                     {
                         // Reading SkuID and ProdID throws if the source lacks either column. That
@@ -409,6 +404,7 @@ namespace MdImportDB.BLL
                 catch (Exception)
                 {
                     dal.RollbackCommand();
+                    throw;
                 }
                 if (process != null)
                 {
@@ -433,8 +429,8 @@ namespace MdImportDB.BLL
         public void ImportPkgInfoSpec(string strTarget,
             ImportProecessEventHandle process, int processCount, int percent)
         {
-            // Same page-wise delete-then-insert, for package specifications. Unlike the other
-            // imports, a failure is rethrown, which stops all remaining pages.
+            // Same page-wise delete-then-insert, for package specifications. A failure is rethrown
+            // with this method's name, which stops all remaining pages.
             PkgInfoSpecDAL dal = new PkgInfoSpecDAL();
             dal.ConnectionKeyExt = strTarget;
             string columns = dal.GetSelectedColumns(ConnectKey);
@@ -469,6 +465,7 @@ namespace MdImportDB.BLL
                 //分批迁移数据
                 try
                 {
+                    dal.BeginCommand();
                     var group = from item in dtSource.AsEnumerable()
                                 group item by new { ProdID = item.Field<string>("ProdID") } into m
                                 select new
@@ -492,7 +489,6 @@ namespace MdImportDB.BLL
                     }
                     #endregion
 
-                    dal.BeginCommand();
                     foreach (DataRow dr in dtSource.Rows)
                     {
                         string id = dr["ID"].ToString();
@@ -531,8 +527,8 @@ namespace MdImportDB.BLL
         public void ImportPkgInfoConstraint(string strTarget,
             ImportProecessEventHandle process, int processCount, int percent)
         {
-            // Same page-wise delete-then-insert, for package constraints. A failure skips only the
-            // current page.
+            // Same page-wise delete-then-insert, for package constraints. A failure rolls back the
+            // current page and stops the import.
             PkgInfoConstraintDAL dal = new PkgInfoConstraintDAL();
             dal.ConnectionKeyExt = strTarget;
             string columns = dal.GetSelectedColumns(ConnectKey);
@@ -567,6 +563,7 @@ namespace MdImportDB.BLL
                 //分批迁移数据
                 try
                 {
+                    dal.BeginCommand();
                     var group = from item in dtSource.AsEnumerable()
                                 group item by new { ProdID = item.Field<string>("ProdID") } into m
                                 select new
@@ -590,7 +587,6 @@ namespace MdImportDB.BLL
                     }
                     #endregion
 
-                    dal.BeginCommand();
                     foreach (DataRow dr in dtSource.Rows)
                     {
                         string id = dr["ID"].ToString();
@@ -601,6 +597,7 @@ namespace MdImportDB.BLL
                 catch (Exception)
                 {
                     dal.RollbackCommand();
+                    throw;
                 }
                 if (process != null)
                 {
@@ -661,6 +658,7 @@ namespace MdImportDB.BLL
                 //分批迁移数据
                 try
                 {
+                    dal.BeginCommand();
                     var group = from item in dtSource.AsEnumerable()
                                 group item by new { ProdID = item.Field<string>("ProdID") } into m
                                 select new
@@ -684,7 +682,6 @@ namespace MdImportDB.BLL
                     }
                     #endregion
 
-                    dal.BeginCommand();
                     foreach (DataRow dr in dtSource.Rows)
                     {
                         string id = dr["ID"].ToString();
@@ -695,6 +692,7 @@ namespace MdImportDB.BLL
                 catch (Exception)
                 {
                     dal.RollbackCommand();
+                    throw;
                 }
                 if (process != null)
                 {
@@ -754,6 +752,7 @@ namespace MdImportDB.BLL
                 //分批迁移数据
                 try
                 {
+                    dal.BeginCommand();
                     var group = from item in dtSource.AsEnumerable()
                                 group item by new { ProdID = item.Field<string>("ProdID") } into m
                                 select new
@@ -777,7 +776,6 @@ namespace MdImportDB.BLL
                     }
                     #endregion
 
-                    dal.BeginCommand();
                     foreach (DataRow dr in dtSource.Rows)
                     {
                         // A non-numeric Id makes int.Parse throw, and the whole page is rolled
@@ -791,6 +789,7 @@ namespace MdImportDB.BLL
                 catch (Exception)
                 {
                     dal.RollbackCommand();
+                    throw;
                 }
                 if (process != null)
                 {
@@ -850,6 +849,7 @@ namespace MdImportDB.BLL
                 //分批迁移数据
                 try
                 {
+                    dal.BeginCommand();
                     var group = from item in dtSource.AsEnumerable()
                                 group item by new { ProdID = item.Field<string>("ProdID") } into m
                                 select new
@@ -873,7 +873,6 @@ namespace MdImportDB.BLL
                     }
                     #endregion
 
-                    dal.BeginCommand();
                     foreach (DataRow dr in dtSource.Rows)
                     {
                         int id = int.Parse(dr["Id"].ToString());
@@ -885,6 +884,7 @@ namespace MdImportDB.BLL
                 catch (Exception)
                 {
                     dal.RollbackCommand();
+                    throw;
                 }
                 if (process != null)
                 {
@@ -946,6 +946,7 @@ namespace MdImportDB.BLL
                 //分批迁移数据
                 try
                 {
+                    dal.BeginCommand();
                     var group = from item in dtSource.AsEnumerable()
                                 group item by new { ProdID = item.Field<string>("ProdID") } into m
                                 select new
@@ -969,7 +970,6 @@ namespace MdImportDB.BLL
                     }
                     #endregion
 
-                    dal.BeginCommand();
                     foreach (DataRow dr in dtSource.Rows)
                     {
                         int id = int.Parse(dr["Id"].ToString());
@@ -981,6 +981,7 @@ namespace MdImportDB.BLL
                 catch (Exception)
                 {
                     dal.RollbackCommand();
+                    throw;
                 }
                 if (process != null)
                 {

@@ -14,8 +14,8 @@ namespace MdImportDB.BLL
     public class ImportPkgClass:ImportBaseClass
     {
         /// <summary>
-        /// Always returns true, even when the loop fails and the target is rolled back; compId is
-        /// not read here.
+        /// Returns false when the loop fails and the target is rolled back; compId is not read
+        /// here.
         /// </summary>
         public bool ImportPkgCls(int compId, DataTable dtPrk, string strTarget)
         {
@@ -75,12 +75,13 @@ namespace MdImportDB.BLL
                     }
                 }
                 // Commit only after every row is written; any exception rolls back the whole batch
-                // and is swallowed.
+                // and gives false.
                 pkgDalExt.CommitCommand();
             }
             catch (Exception)
             {
                 pkgDalExt.RollbackCommand();
+                return false;
             }
             return true;
         }

@@ -150,12 +150,14 @@ namespace MdImportDB.BLL
         /// 删除指定的数据
         /// </summary>
         /// <param name="id"></param>
+        /// <param name="strProdId"></param>
         /// <param name="dal"></param>
-        public static void Delete(string id,ProductSkuDAL dal)
+        public static void Delete(string id, string strProdId, ProductSkuDAL dal)
         {
-            // Filters on SkuID alone, so every row with this SkuID goes, whatever its ProdID.
+            // Both conditions go into one list, so only the row with this SkuID and ProdID goes.
             SearchParameter sp = new SearchParameter("SkuID", id, OperateChar.EQ);
-            dal.Delete(sp);
+            SearchParameter spProdId = new SearchParameter("ProdID", strProdId, OperateChar.EQ);
+            dal.Delete(new[] { sp, spProdId });
         }
 
         /// <summary>

@@ -35,6 +35,14 @@ namespace MdImportDB.Tests
             }
         }
 
+        /// <summary>
+        /// Builds the table anew from its rows, without its constraints.
+        /// </summary>
+        public static void Loosen(string con, string table)
+        {
+            Scalar(con, "create table t as select * from " + table + "; drop table " + table + "; alter table t rename to " + table);
+        }
+
         public static long Count(string con, string table, string where = "1=1")
         {
             return (long)Scalar(con, "select count(1) from " + table + " where " + where);

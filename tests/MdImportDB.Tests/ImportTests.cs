@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using MdImportDB.BLL;
 using Xunit;
@@ -19,10 +20,15 @@ namespace MdImportDB.Tests
             Db.Scalar(source, "update CO_INFO set CompName='renamed' where Id=2");
             import.ImportCoInfoData(2, target);
             import.ImportCoInfoData(0, first);
+            Assert.Equal(1L, Db.Count(first, "CO_INFO", "Id=1 and CompName='one' and DataSourceType=1"));
+            // A negative id takes the first company too, and finds it present.
+            Db.Scalar(source, "update CO_INFO set CompName='again' where Id=1");
+            import.ImportCoInfoData(-1, first);
 
             Assert.Equal(1L, Db.Count(target, "CO_INFO"));
             Assert.Equal(1L, Db.Count(target, "CO_INFO", "Id=2 and CompName='renamed' and DataSourceType=1"));
-            Assert.Equal(1L, Db.Count(first, "CO_INFO", "Id=1 and CompName='one' and DataSourceType=1"));
+            Assert.Equal(1L, Db.Count(first, "CO_INFO", "Id=1 and CompName='again' and DataSourceType=1"));
+            Assert.ThrowsAny<Exception>(() => import.ImportCoInfoData(1, target + ";Read Only=True"));
         }
 
         [Fact]
@@ -38,10 +44,11 @@ namespace MdImportDB.Tests
             // The second run finds both categories present: each adds its count less its own and its sub-categories' products.
             for (int run = 0; run < 2; run++)
             {
-                import.ImportPkgCls(1, ProductBLL.GetProductListByCompId(1, source), target);
+                Assert.True(import.ImportPkgCls(1, ProductBLL.GetProductListByCompId(1, source), target));
                 Assert.Equal(1L, Db.Count(target, "PKG_CLASS", "Id=5 and HaveChild='1' and ProdCount=3"));
                 Assert.Equal(1L, Db.Count(target, "PKG_CLASS", "Id=6 and ProdCount=2"));
             }
+            Assert.False(import.ImportPkgCls(1, ProductBLL.GetProductListByCompId(1, source), target + ";Read Only=True"));
         }
 
         [Fact]
@@ -55,6 +62,7 @@ namespace MdImportDB.Tests
 
             Assert.Equal(2L, Db.Count(target, "PKG_CLASS_EXT"));
             Assert.Equal(1L, Db.Count(target, "PKG_CLASS_EXT", "Id=1 and SName='new'"));
+            Assert.ThrowsAny<Exception>(() => new ImportComm { ConnectKey = source }.ImportPkgClassExt(target + ";Read Only=True"));
         }
 
         [Fact]
@@ -88,6 +96,12 @@ namespace MdImportDB.Tests
             new ImportComm { ConnectKey = source }.ImportPkgInfo(1, target, -1, null, 0, 100);
 
             Assert.Equal(1L, Db.Count(target, "PKG_INFO", "ProdID='P1' and ProdName='one' and Version=0"));
+            // A page with a product that the target refuses fails whole, and P1 keeps its row.
+            Db.Scalar(source, "drop view viewCompanyClass");
+            Db.Loosen(source, "PKG_INFO");
+            Db.Scalar(source, "update PKG_INFO set ProdName='two'; insert into PKG_INFO(ProdName) values('no id')");
+            Assert.ThrowsAny<Exception>(() => new ImportComm { ConnectKey = source }.ImportPkgInfo(1, target, -1, null, 0, 100));
+            Assert.Equal(1L, Db.Count(target, "PKG_INFO", "ProdID='P1' and ProdName='one'"));
         }
 
         [Fact]
@@ -121,22 +135,35 @@ namespace MdImportDB.Tests
             Db.Scalar(source, "insert into pkg_info_pro_compress(ID,ProdID,ProName) values(1,'P1','a'),(2,'P2','b')");
             ImportComm import = new ImportComm { ConnectKey = source };
 
-            for (int run = 0; run < 2; run++)
+            Action[] imports =
             {
-                import.ImportProductPro(target, null, 0, 100);
-                import.ImportProductStu(target, null, 0, 100);
-                import.ImportPkgInfoSpec(target, null, 0, 100);
-                import.ImportPkgInfoConstraint(target, null, 0, 100);
-                import.ImportPkgProExplain(target, null, 0, 100);
-                import.ImportPkgInfoPicture(target, null, 0, 100);
-                import.ImportPkgInfoYBPicture(target, null, 0, 100);
-                import.ImportPkgCompress(target, null, 0, 100);
-            }
+                () => import.ImportProductPro(target, null, 0, 100), () => import.ImportProductStu(target, null, 0, 100),
+                () => import.ImportPkgInfoSpec(target, null, 0, 100), () => import.ImportPkgInfoConstraint(target, null, 0, 100),
+                () => import.ImportPkgProExplain(target, null, 0, 100), () => import.ImportPkgInfoPicture(target, null, 0, 100),
+                () => import.ImportPkgInfoYBPicture(target, null, 0, 100), () => import.ImportPkgCompress(target, null, 0, 100)
+            };
+
+            for (int run = 0; run < 2; run++)
+                foreach (Action runImport in imports)
+                    runImport();
 
             foreach (string table in tables)
                 Assert.Equal(2L, Db.Count(target, table));
             Assert.Equal(1L, Db.Count(target, "PKG_INFO_PRO", "ID=1 and ispublic='1'"));
             Assert.Equal(1L, Db.Count(target, "PKG_INFO_PRO", "ID=2 and ispublic='0'"));
+
+            // A copy of each table's first row with no ProdID (pkg_info_yb takes that, so its copy has no Id either) fails
+            // its page: the import reports it, and the target keeps the rows that the page had deleted.
+            foreach (string table in tables)
+            {
+                Db.Loosen(source, table);
+                Db.Scalar(source, "insert into " + table + " select * from " + table + " limit 1; update " + table + " set ProdID=null where rowid=3");
+            }
+            Db.Scalar(source, "update pkg_info_yb set ID=null where rowid=3");
+            foreach (Action runImport in imports)
+                Assert.ThrowsAny<Exception>(runImport);
+            foreach (string table in tables)
+                Assert.Equal(2L, Db.Count(target, table));
         }
     }
 }

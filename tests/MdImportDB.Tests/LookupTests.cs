@@ -62,6 +62,9 @@ namespace MdImportDB.Tests
             ProductStuBLL.Update(row, skuDal);
             Assert.Equal(new[] { "a", "changed", "c" }, Ids(ProductStuBLL.GetAllObj("select * from PKG_INFO_SKU order by rowid", con), "SkuName"));
 
+            // S1 of P1 goes, S1 of P2 stays.
+            ProductStuBLL.Delete("S1", "P1", skuDal);
+            Assert.Equal(new[] { "changed", "c" }, Ids(ProductStuBLL.GetAllObj("select * from PKG_INFO_SKU order by rowid", con), "SkuName"));
             ProductStuBLL.DeleteAllByPkgId("P1", skuDal);
             Assert.Equal(new[] { "P2" }, Ids(ProductStuBLL.GetAllObj(con)));
         }
