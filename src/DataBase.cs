@@ -46,7 +46,7 @@ namespace MdImportDB.BLL
             SQLiteHelper.Execute(PKG_INFO_SPEC);
             SQLiteHelper.Execute(PKG_PRO_EXPLAIN);
             SQLiteHelper.Execute(PKG_INFO_CONSTRAINT);
-            SQLiteHelper.Execute(USER_INFO_SETTING);
+            SQLiteHelper.Execute(USER_SETTING);
             SQLiteHelper.Execute(PKG_INFO_PRO_COMPRESS);
             // Closed only on success; an exception from any step above skips this line.
             sqlCon.Close();  
@@ -81,10 +81,7 @@ namespace MdImportDB.BLL
         private static string PKG_INFO_SPEC = "CREATE TABLE [PKG_INFO_SPEC] ([ID] int NOT NULL,[ProdID] char(12) NOT NULL,[SkuID] char(4) NOT NULL,[V1] varchar(100), [V2] varchar(100), [V3] varchar(100), [CreateUser] int NOT NULL, [CreateDate] datetime NOT NULL)";
         private static string PKG_PRO_EXPLAIN = "CREATE TABLE[PKG_PRO_EXPLAIN] ([ID] int NOT NULL, [ProdID] char(12) NOT NULL,[ParamKind] char(1) NOT NULL,[ParamName] varchar(50) NOT NULL,[TrueParamName] varchar(50) NOT NULL,[RuleOrderBy] int NOT NULL, [ViewOrderBy] int NOT NULL, [IsMoreValue] char(1) NOT NULL,[IsSpecValue] char(1) NOT NULL)";
         private static string PKG_INFO_CONSTRAINT = "CREATE TABLE[PKG_INFO_CONSTRAINT] ([ID] int NOT NULL, [ProdID] char(12) NOT NULL,[SkuID] char(4) NOT NULL,[V1] varchar(100), [V2] varchar(100),[V3] varchar(100), [V4] varchar(100), [V5] varchar(100), [V6] varchar(100), [V7] varchar(100), [CreateUser] int NOT NULL, [CreateDate] datetime NOT NULL)";
-        /// <summary>
-        /// Variable name differs from the table it creates: USER_SETTING.
-        /// </summary>
-        private static string USER_INFO_SETTING = "CREATE TABLE[USER_SETTING] ([COMPNAME]CHAR(50) NOT NULL,[KEY] CHAR(32) NOT NULL)";
+        private static string USER_SETTING = "CREATE TABLE[USER_SETTING] ([COMPNAME]CHAR(50) NOT NULL,[KEY] CHAR(32) NOT NULL)";
         private static string PKG_INFO_PRO_COMPRESS= "CREATE TABLE[pkg_info_pro_compress] ([ID] integer NOT NULL PRIMARY KEY AUTOINCREMENT,[ProdID] varchar(12), [SkuID] varchar(4), [ProName] varchar(254), [ProValue] varchar(254), [ProClass] varchar(254))";
 
     }

@@ -31,10 +31,10 @@ namespace MdImportDB.BLL
         /// <summary>
         /// Same check on its own DAL; an empty key keeps the default connection.
         /// </summary>
-        public static bool IsExist(string id,string strConneckey)
+        public static bool IsExist(string id,string strConnectKey)
         {
             PkgInfoSpecDAL dal = new PkgInfoSpecDAL();
-            if (strConneckey != "") dal.ConnectionKeyExt = strConneckey;
+            if (strConnectKey != "") dal.ConnectionKeyExt = strConnectKey;
             List<SearchParameter> lstSp = new List<SearchParameter>();
             SearchParameter sp = new SearchParameter("ID", id, OperateChar.Equal);
             lstSp.Add(sp);
