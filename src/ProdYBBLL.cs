@@ -22,12 +22,12 @@ namespace MdImportDB.BLL
         {
             DataTable dt = new DataTable();
 
-            ProdYBDAL dalIndus = new ProdYBDAL();
+            ProdYBDAL dal = new ProdYBDAL();
             if (strConKey != "")
-                dalIndus.ConnectionKeyExt = strConKey;
+                dal.ConnectionKeyExt = strConKey;
             // An empty key keeps the DAL's default connection here, since no unconditional
             // assignment follows.
-            DataSet ds = dalIndus.GetList(null);
+            DataSet ds = dal.GetList(null);
             if (ds == null) return dt;
             if (!(ds.Tables.Count > 0)) return dt;
             return ds.Tables[0];
@@ -63,13 +63,13 @@ namespace MdImportDB.BLL
             string strTmpSql = "{0} order by ID limit {1} offset {2}";
             DataTable dt = new DataTable();
 
-            ProdYBDAL dalIndus = new ProdYBDAL();
+            ProdYBDAL dal = new ProdYBDAL();
             if (strConKey != "")
-                dalIndus.ConnectionKeyExt = strConKey;
-            dalIndus.ConnectionKeyExt = strConKey;
+                dal.ConnectionKeyExt = strConKey;
+            dal.ConnectionKeyExt = strConKey;
             // Example: page 1, pagesize 30 gives "limit 30 offset 30".
             strTmpSql = string.Format(strTmpSql, strSql, pagesize, page * pagesize);
-            DataSet ds = dalIndus.GetListExecSql(strTmpSql);
+            DataSet ds = dal.GetListExecSql(strTmpSql);
             if (ds == null) return dt;
             if (!(ds.Tables.Count > 0)) return dt;
             return ds.Tables[0];
@@ -83,10 +83,10 @@ namespace MdImportDB.BLL
         {
             DataTable dt = new DataTable();
 
-            ProdYBDAL dalIndus = new ProdYBDAL();
+            ProdYBDAL dal = new ProdYBDAL();
             if (strConKey != "")
-                dalIndus.ConnectionKeyExt = strConKey;
-            DataSet ds = dalIndus.GetListExecSql(strSql);
+                dal.ConnectionKeyExt = strConKey;
+            DataSet ds = dal.GetListExecSql(strSql);
             if (ds == null) return dt;
             if (!(ds.Tables.Count > 0)) return dt;
             return ds.Tables[0];
@@ -100,8 +100,7 @@ namespace MdImportDB.BLL
         /// <returns></returns>
         public static bool IsExist(int id, ProdYBDAL dal)
         {
-            bool bexist = dal.IsExist(id);
-            return bexist;
+            return dal.IsExist(id);
         }
 
         /// <summary>

@@ -22,8 +22,7 @@ namespace MdImportDB.BLL
         /// <returns></returns>
         public static bool IsExist(int id, ProductProDAL dal)
         {
-            bool bexist = dal.IsExist(id);
-            return bexist;
+            return dal.IsExist(id);
         }
 
         /// <summary>
