@@ -34,53 +34,50 @@ namespace MdImportDB.BLL
                 }
             }
 
-            PkgClassDAL pkgClassDal = new PkgClassDAL();
             // All writes go through this one DAL so they share the command begun below and commit
             // or roll back together.
-            PkgClassDAL pkgDalExt = new PkgClassDAL();
-            pkgDalExt.ConnectionKeyExt = strTarget;
-            pkgDalExt.BeginCommand();
+            PkgClassDAL pkgClassDal = new PkgClassDAL();
+            pkgClassDal.ConnectionKeyExt = strTarget;
+            pkgClassDal.BeginCommand();
             try
             {
                 // Column list is read once from the target and reused for every row of the update
                 // and insert.
-                List<MyColumnInfo> lstPkgClsExtColumns = pkgDalExt.GetCurrentTableColumns();
+                List<MyColumnInfo> lstPkgClsColumns = pkgClassDal.GetCurrentTableColumns();
                 foreach (DataRow dr in dtImportPkgClass.Rows)
                 {
                     string cPath = dr["CPath"].ToString();
                     //计算是否存在下级分类，不存在下部分类，则更新分类的产品数量
                     int nNumCount = GetChildrenCount(cPath, dtPrk);
                     int nPkgClsId = int.Parse(dr["Id"].ToString());
-                    if (PkgClassBLL.IsExist(nPkgClsId, pkgDalExt))
+                    if (PkgClassBLL.IsExist(nPkgClsId, pkgClassDal))
                     {
                         //这里要处理产品数量的关系，因为我们在pkgDal里面添加了映射处理
                         //如果现场存在图标库表结构变更，将带来不可预估的结果
                         string strCnt = dr["ProdCount"] == null ? "0" : dr["ProdCount"].ToString();
-                        string strCnttemp = strCnt;
-                        strCnttemp = strCnt;
                         // A blank or whitespace ProdCount is read as zero so that int.Parse does
                         // not throw.
-                        strCnttemp = string.IsNullOrEmpty(strCnttemp.Trim())? "0":strCnttemp;
-                        int nCount = int.Parse(strCnttemp);
+                        strCnt = string.IsNullOrEmpty(strCnt.Trim())? "0":strCnt;
+                        int nCount = int.Parse(strCnt);
                         // For example a ProdCount of 12 with 3 matching rows gives 9, which Update
                         // then adds to the row's own count.
                         nCount -= nNumCount;
                         //更新
-                        PkgClassBLL.Update(dr, lstPkgClsExtColumns, nCount, pkgDalExt);
+                        PkgClassBLL.Update(dr, lstPkgClsColumns, nCount, pkgClassDal);
                     }
                     else
                     {
                         //插入
-                        pkgDalExt.InsertNew(dr, lstPkgClsExtColumns);
+                        pkgClassDal.InsertNew(dr, lstPkgClsColumns);
                     }
                 }
                 // Commit only after every row is written; any exception rolls back the whole batch
                 // and gives false.
-                pkgDalExt.CommitCommand();
+                pkgClassDal.CommitCommand();
             }
             catch (Exception)
             {
-                pkgDalExt.RollbackCommand();
+                pkgClassDal.RollbackCommand();
                 return false;
             }
             return true;
