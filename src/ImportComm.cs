@@ -168,7 +168,6 @@ namespace MdImportDB.BLL
                     {
                         // Every imported product is marked with DataSourceType 1.
                         dr["DataSourceType"] = 1;
-                        string prodid = dr["ProdID"].ToString();
 
                         // A given version overrides the source Version on every row.
                         if (version != -1)
@@ -290,16 +289,8 @@ namespace MdImportDB.BLL
                         // int.Parse throws on a bad Id outside the inner try. That rolls back
                         // every insert of this page.
                         int id = int.Parse(dr["Id"].ToString());
-                        string prodid = dr["ProdID"].ToString();
                         // A failing insert goes on to the page's catch, which rolls the page back.
-                        try
-                        {
-                            ProductProBLL.InsertNewData(dr, dal);
-                        }
-                        catch (Exception)
-                        {
-                            throw;
-                        }
+                        ProductProBLL.InsertNewData(dr, dal);
                     }
                     dal.CommitCommand();
                 }
@@ -393,10 +384,9 @@ namespace MdImportDB.BLL
 
                     foreach (DataRow dr in dtSource.Rows)
                     {
-                        // Reading SkuID and ProdID throws if the source lacks either column. That
-                        // aborts this page's batch.
+                        // Reading SkuID throws if the source lacks the column. That aborts this
+                        // page's batch.
                         string id = dr["SkuID"].ToString();
-                        string prodid = dr["ProdID"].ToString();
                         ProductStuBLL.InsertNewData(dr, dal);
                     }
                     dal.CommitCommand();
@@ -781,7 +771,6 @@ namespace MdImportDB.BLL
                         // A non-numeric Id makes int.Parse throw, and the whole page is rolled
                         // back.
                         int id = int.Parse(dr["Id"].ToString());
-                        string prodid = dr["ProdID"].ToString();
                         ProductPictureBLL.InsertNewData(dr, dal);
                     }
                     dal.CommitCommand();
@@ -876,7 +865,6 @@ namespace MdImportDB.BLL
                     foreach (DataRow dr in dtSource.Rows)
                     {
                         int id = int.Parse(dr["Id"].ToString());
-                        string prodid = dr["ProdID"].ToString();
                         ProdYBBLL.InsertNewData(dr, dal);
                     }
                     dal.CommitCommand();
@@ -973,7 +961,6 @@ namespace MdImportDB.BLL
                     foreach (DataRow dr in dtSource.Rows)
                     {
                         int id = int.Parse(dr["Id"].ToString());
-                        string prodid = dr["ProdID"].ToString();
                         PkgInfoProCompressBLL.InsertNewData(dr, dal);
                     }
                     dal.CommitCommand();

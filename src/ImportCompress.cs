@@ -27,7 +27,7 @@ namespace MdImportDB.BLL
             // An empty key leaves the dal's default connection in place.
             if (strConKey != "")
                 dal.ConnectionKeyExt = strConKey;
-            DataSet ds = dal.GetList((string)null, new SearchParameter[0]);
+            DataSet ds = dal.GetList(null, new SearchParameter[0]);
             if (ds == null)
                 return Data;
             if (ds.Tables.Count <= 0)
