@@ -22,16 +22,16 @@ namespace MdImportDB.BLL
         {
             // Returns an empty table instead of null when nothing comes back, so callers can
             // always read Rows.
-            DataTable Data = new DataTable();
+            DataTable dt = new DataTable();
             MdImportDB.DAL.PkgInfoProCompressDAL dal = new PkgInfoProCompressDAL();
             // An empty key leaves the dal's default connection in place.
             if (strConKey != "")
                 dal.ConnectionKeyExt = strConKey;
             DataSet ds = dal.GetList(null, new SearchParameter[0]);
             if (ds == null)
-                return Data;
+                return dt;
             if (ds.Tables.Count <= 0)
-                return Data;
+                return dt;
 
             return ds.Tables[0];
         }
